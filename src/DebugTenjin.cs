@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to BaseTenjin.
+/// </summary>
+public class DebugTenjin : BaseTenjin
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Carries no behaviour.
+/// </summary>
+public class ExponentialBackoff : MonoBehaviour {
+}

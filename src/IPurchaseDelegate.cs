@@ -1,0 +1,6 @@
+/// <summary>
+/// Carries no members.
+/// </summary>
+public class IPurchaseDelegate
+{
+}

@@ -1,0 +1,9 @@
+using UnityEngine.UI;
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing, so it uses ObstacleScript physics and audio unchanged.
+/// </summary>
+public class LogoDigScript : ObstacleScript
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members at all, so it does nothing.
+/// </summary>
+public class MoPubBinding
+{
+}

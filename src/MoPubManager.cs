@@ -1,0 +1,9 @@
+using MiniJSON;
+using UnityEngine;
+
+/// <summary>
+/// This component has no members, so it has no behaviour.
+/// </summary>
+public class MoPubManager : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members of its own and only inherits.
+/// </summary>
+public class MoPubiOS : MoPubBase 
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This component has no members, so it has no behaviour.
+/// </summary>
+public class NativeAdClickHandler : MonoBehaviour
+{
+}

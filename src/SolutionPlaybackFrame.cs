@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using DigIt;
+
+[Serializable]
+public class SolutionPlaybackFrame
+{
+    /// <summary>
+    /// Serializable list of playback entries grouped as one frame.
+    /// </summary>
+    public List<SolutionPlayback> pList;
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+using DigIt;
+
+[Serializable]
+public class SolutionSection
+{
+	/// <summary>
+	/// Holds playback frames and drag positions, both serialized with the section.
+	/// </summary>
+	public List<SolutionPlaybackFrame> playbackFrames;
+	public List<DragPos> dragList;
+}
