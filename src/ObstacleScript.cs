@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Newtonsoft.Json;
+using DigIt;
 
 public class ObstacleScript : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using DigIt;
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.UI;

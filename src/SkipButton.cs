@@ -47,8 +47,8 @@ public class SkipButton : MonoBehaviour, IDragHandler
             return;
         }
 
-        label.text = I2.Loc.LocalizationManager.GetLocalizedValue("Skip.button", "Skip?");
-        label.text = I2.Loc.LocalizationManager.GetLocalizedValue("Solution.button", "Free Solution");
+        label.text = LocalizationManager.GetLocalizedValue("Skip.button", "Skip?");
+        label.text = LocalizationManager.GetLocalizedValue("Solution.button", "Free Solution");
         ResetButton();
         // Coroutines are started by name so they can be stopped by name. The names must match the
         // method names exactly.

@@ -8,5 +8,5 @@ public class Solution
     /// <summary>
     /// Serializable container for the sections of one recorded solution.
     /// </summary>
-    public List<SolutionSection> sectionList;
+    public List<SolutionSection> sectionList = new List<SolutionSection>();
 }

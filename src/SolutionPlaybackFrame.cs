@@ -9,5 +9,5 @@ public class SolutionPlaybackFrame
     /// <summary>
     /// Serializable list of playback entries grouped as one frame.
     /// </summary>
-    public List<SolutionPlayback> pList;
+    public List<SolutionPlayback> pList = new List<SolutionPlayback>();
 }

@@ -10,6 +10,6 @@ public class SolutionSection
 	/// <summary>
 	/// Holds playback frames and drag positions, both serialized with the section.
 	/// </summary>
-	public List<SolutionPlaybackFrame> playbackFrames;
-	public List<DragPos> dragList;
+	public List<SolutionPlaybackFrame> playbackFrames = new List<SolutionPlaybackFrame>();
+	public List<DragPos> dragList = new List<DragPos>();
 }

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DigIt;
-using DG.Tweening;
 
 public class StarParty : MonoBehaviour
 {

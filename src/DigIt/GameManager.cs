@@ -1,6 +1,5 @@
 using ClipperLib;
 using DigIt;
-using DigIt.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -270,6 +269,7 @@ namespace DigIt
                 playerData.level_id = 1;
             }
 
+            StartLevel(playerData.level_id);
             UIManager.StateDidChange(GameState.gameView);
 
             MYBALL.SetActive(true);
@@ -380,6 +380,7 @@ namespace DigIt
                         Poly poly = soilObject.GetComponent<Poly>();
                         poly.transform.SetParent(soilParent.transform);
                         poly.CreateMeshAt(r, c);
+                        levelObjects.Add(soilObject);
                     }
                 }
 
@@ -452,9 +453,15 @@ namespace DigIt
                  // item, and each item adds one ball to count.
                  foreach (BallItem ballItem in levelData.ballItems)
                 {
+                    // the scene's ball starts afresh at its item's start position
+                    BallScript ballScript = MYBALL.GetComponent<BallScript>();
+                    ballItem.isFull = ballScript.inBasket = ballScript.belowBasket = false;
+                    ballScript.Setup(ballItem, totalBalls);
+                    MYBALL.transform.position = new Vector3(ballItem.startPos.x, ballItem.startPos.y, MYBALL.transform.position.z);
                     CutRoundHoleAt(MYBALL.transform.position, 3f, false);
                     for (int i = 0;i< basket3mm.Length ; i++)
                     {
+                        basket3mm[i].GetComponent<BasketScript>().Setup(ballItem, i);
                        // The basket hole matches its collider radius.
                        circradius[i] = basket3mm[i].gameObject.GetComponent<CircleCollider2D>().radius;
                         CutRoundHoleAt(basket3mm[i].transform.position, circradius[i], false);
@@ -1823,6 +1830,10 @@ namespace DigIt
             if (themePack == null)
             {
                 Debug.Log("could not load from resources: " + assetName);
+            }
+            else
+            {
+                SetTheme(0);
             }
 
 

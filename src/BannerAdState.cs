@@ -1,0 +1,7 @@
+public enum BannerAdState
+{
+    hidden,
+    loading,
+    showing,
+    shouldHide,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Form sent to the game's server.
+/// </summary>
+public class WWWFormWithChecksum : WWWForm
+{
+}
