@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 
 using Newtonsoft.Json;
 using UnityEngine.Networking;
+using SQLite;
 
 public class LocalDB {
 	string databaseName;
@@ -21,6 +22,7 @@ public class LocalDB {
 	public string user_id = "0";
 	public bool isBetaTester = Debug.isDebugBuild;
 	public int device_type = 1;
+	SQLiteConnection db;
 	
 	public LocalDB( string databaseName, string user_id, string server_url_in) {
 		this.databaseName = databaseName;
@@ -76,6 +78,15 @@ public class LocalDB {
 				PlayerPrefs.SetString("last_login", GameGlobals.streaming_db_date);
 			}
 		}
+
+		db = new SQLiteConnection(persistentPath);
+		db.CreateTable<Product>();
+		db.CreateTable<Level>();
+		db.CreateTable<Stage>();
+		db.CreateTable<LevelStats>();
+		db.CreateTable<LevelSolution>();
+		db.CreateTable<app_config>();
+		db.CreateTable<Version>();
 		
 		ExecuteNonQuery("ALTER TABLE Product ADD COLUMN tier INT default 1");
 		ExecuteNonQuery("UPDATE product SET tier = 3 WHERE product.pack_name = 'no_ads'");
@@ -109,6 +120,12 @@ public class LocalDB {
 	public void UpdateLevelData(int level_id, string leveldata, int uploaded) {
 	}
 	public void UpdateSolution(int level_id, string solution, string last_change, int uploaded) {
+		db.Execute("DELETE FROM LevelSolution WHERE level_id = ?", level_id);
+		db.Insert(new LevelSolution { level_id = level_id, solution = solution, last_change = last_change, uploaded = uploaded });
+	}
+	public string GetSolution(int level_id) {
+		LevelSolution row = db.FindWithQuery<LevelSolution>("SELECT * FROM LevelSolution WHERE level_id = ?", level_id);
+		return row == null ? null : row.solution;
 	}
 	public void UpdateStage(int stage_id, string title, string last_change, int state, int theme_index, string stagedata, int required_score_to_unlock) {
 	}
@@ -116,11 +133,31 @@ public class LocalDB {
 		return 0;
 	}
 	public int FindNextLevelIDInStage(int level_id, bool checkNextStage) {
+		Level level = db.FindWithQuery<Level>("SELECT * FROM Level WHERE id = ?", level_id);
+		if(level == null) {
+			return 0;
+		}
+		Level next = db.FindWithQuery<Level>("SELECT * FROM Level WHERE stage_id = ? AND sort_order > ? ORDER BY sort_order LIMIT 1", level.stage_id, level.sort_order);
+		if(next == null && checkNextStage) {
+			next = db.FindWithQuery<Level>("SELECT * FROM Level WHERE stage_id > ? ORDER BY stage_id, sort_order LIMIT 1", level.stage_id);
+		}
+		return next == null ? 0 : next.id;
+	}
+
+	/// <summary>
+	/// The first locked stage that the stored score reaches, 0 when there is none.
+	/// </summary>
+	public int NextStageWillBeUnlocked() {
+		foreach(Stage stage in ReachedStages(PlayerPrefs.GetInt("score", 0))) {
+			if(IsStageLocked(stage.id)) {
+				return stage.id;
+			}
+		}
 		return 0;
 	}
 
-	public int NextStageWillBeUnlocked() {
-		return 0;
+	System.Collections.Generic.List<Stage> ReachedStages(int score) {
+		return db.Query<Stage>("SELECT * FROM Stage WHERE required_score_to_unlock <= ? ORDER BY id", score);
 	}
 	
 	public int FindNextLevelByMe(int level_id) {
@@ -135,34 +172,69 @@ public class LocalDB {
 	}
 
 	public string GetAppConfigString(string prop) {
-		return "";
+		app_config config = db.FindWithQuery<app_config>("SELECT * FROM app_config WHERE prop = ?", prop);
+		return config == null ? "" : config.val;
 	}
 
 	public int GetAppConfigInt(string prop, int defaultValue = 0) {
-		return 0;
+		app_config config = db.FindWithQuery<app_config>("SELECT * FROM app_config WHERE prop = ?", prop);
+		int value;
+		return config != null && int.TryParse(config.val, out value) ? value : defaultValue;
 	}
 
 	public void ExecuteNonQuery(string query) {
+		try {
+			db.Execute(query);
+		} catch (SQLiteException e) {
+			Debug.Log("LocalDB: SQL error: " + e.Message + " in " + query);
+		}
 	}
 
 	public void ResetDB() {
 	}
 
+	/// <summary>
+	/// Unlocks the first level of every locked stage that the score reaches.
+	/// </summary>
 	public void CheckUnlockStages(int playerScore) {
+		foreach(Stage stage in ReachedStages(playerScore)) {
+			Level first = db.FindWithQuery<Level>("SELECT * FROM Level WHERE stage_id = ? ORDER BY sort_order LIMIT 1", stage.id);
+			if(first != null && IsStageLocked(stage.id)) {
+				UnlockLevel(first.id);
+			}
+		}
 	}
 
 	public bool IsStageLocked(int stage_id) {
-		return true;
+		return db.ExecuteScalar<int>("SELECT COUNT(*) FROM Level JOIN LevelStats ON LevelStats.level_id = Level.id WHERE Level.stage_id = ? AND LevelStats.unlocked = 1", stage_id) == 0;
+	}
+
+	LevelStats Stats(int level_id) {
+		LevelStats stats = db.FindWithQuery<LevelStats>("SELECT * FROM LevelStats WHERE level_id = ?", level_id);
+		if(stats == null) {
+			stats = new LevelStats { level_id = level_id };
+			db.Insert(stats);
+		}
+		return stats;
 	}
 
 	public void AddTimeSpent(int level_id, float timeSpent) {
+		Stats(level_id);
+		db.Execute("UPDATE LevelStats SET time_spent = time_spent + ? WHERE level_id = ?", timeSpent, level_id);
 	}
 
 	public void DidRestartLevel(int level_id) {
+		Stats(level_id);
+		db.Execute("UPDATE LevelStats SET restarts = restarts + 1 WHERE level_id = ?", level_id);
 	}
 
+	/// <summary>
+	/// True only the first time the level is solved.
+	/// </summary>
 	public bool DidSolveLevel(int level_id) {
-		return false;
+		bool firstTime = Stats(level_id).solved == 0;
+		db.Execute("UPDATE LevelStats SET solved = 1, solved_times = solved_times + 1 WHERE level_id = ?", level_id);
+		return firstTime;
 	}
 
 	public void SetLevelStars(int level_id, int stars) {
@@ -172,9 +244,13 @@ public class LocalDB {
 	}
 
 	public void UnlockLevel(int level_id, bool upload = true) {
+		Stats(level_id);
+		db.Execute("UPDATE LevelStats SET unlocked = 1 WHERE level_id = ?", level_id);
 	}
 
 	public void LockLevel(int level_id) {
+		Stats(level_id);
+		db.Execute("UPDATE LevelStats SET unlocked = 0 WHERE level_id = ?", level_id);
 	}
 
 	public void UploadLevelStats(LevelStats lvl) {
@@ -187,7 +263,7 @@ public class LocalDB {
 	}
 
 	public int GetNumberOfSolvedLevels() {
-		return 0;
+		return db.ExecuteScalar<int>("SELECT COUNT(*) FROM LevelStats WHERE solved = 1");
 	}
 
 	public int FindNextUnsolvedLevel(int current_level_id, bool includeSkipped) {
@@ -210,7 +286,8 @@ public class LocalDB {
 	}
 
 	public string GetVersion(string name) {
-		return "2019-01-01 00:00:00";
+		Version version = db.FindWithQuery<Version>("SELECT * FROM Version WHERE name = ?", name);
+		return version == null ? "2019-01-01 00:00:00" : version.last_change;
 	}
 
 	public void UpdateVersion(string name, string last_change) {

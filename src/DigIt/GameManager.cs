@@ -2040,6 +2040,7 @@ namespace DigIt
 
             // still need to restart level so that hint can be shown properly
             RestartLevel();
+            solution = JsonUtility.FromJson<Solution>(localDB.GetSolution(levelData.level_id));
             // Play back solution...
             isPlayingSolution = true;
             solutionSectionIndex = 0;
@@ -2053,6 +2054,10 @@ namespace DigIt
             this.playbackFrames = solution.sectionList[solutionSectionIndex].playbackFrames;
 
             PausePhysics();
+            if (!free)
+            {
+                playerData.AddSolutions(-1);
+            }
             UIManager.instance.UpdateSolutions(playerData.solutions);
 
         }
