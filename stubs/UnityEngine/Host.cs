@@ -11,7 +11,6 @@ namespace UnityEngine
         public static void LoadScene(Action build)
         {
             Engine.Reset();
-            PlayerPrefs.values.Clear();
             Input.touches.Clear();
             Input.keys.Clear();
             Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0;
