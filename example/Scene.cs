@@ -226,6 +226,7 @@ public static class Scene
         Fill(Add<AdminSettingsView>("AdminSettingsView", canvas));
         var stage = Fill(Add<StageView>("StageView", canvas));
         Fill(Add<LevelCellScript>("LevelCell", stage.content));
+        Fill(Add<LevelCellButtonScript>("LevelButton", stage.content));
         Fill(ui);
     }
 

@@ -49,6 +49,12 @@ public class GameView : ViewScript {
     {
         CancelInvoke("ShowSkipButton");
         CancelInvoke("BounceSkipButton");
+
+        // The button comes sooner once the level was restarted.
+        if (IsSkipButtonAvailable())
+        {
+            Invoke("ShowSkipButton", GameManager.instance.restarts > 0 ? GameGlobals.showSkip1 : GameGlobals.showSkip2);
+        }
     }
 
     bool IsSkipButtonAvailable()
@@ -78,6 +84,7 @@ public class GameView : ViewScript {
 
     public void RefreshSkipButton()
     {
+        SetupSkipButtonAtLevelStart();
     }
 
     public void SkipButtonTapped() {
@@ -94,6 +101,11 @@ public class GameView : ViewScript {
     public void RewardedVideoToSkipCompleted(bool success) {
         isShowingRV = false;
         Debug.Log("晻昍ewardedVideoToSkipCompleted success:" + success);
+
+        if (success)
+        {
+            GameManager.instance.SkipLevel();
+        }
 
         RefreshSkipButton();
     }

@@ -32,6 +32,7 @@ public class LevelPlateScript : MonoBehaviour
 		// Stopping by string name only affects coroutines that were started by string name.
 		StopCoroutine("ShowPlate_CR");
 		StopCoroutine("HidePlate_CR");
+		StartCoroutine("ShowPlate_CR", targetY);
 
 		isShowing = true;
 	}

@@ -34,6 +34,7 @@ public class SkipButton : MonoBehaviour, IDragHandler
 
     public void Bounce()
     {
+        anim.Play("Bounce");
     }
 
 
