@@ -30,8 +30,6 @@ namespace UnityEngine
 
     public abstract class Collider2D : Behaviour
     {
-        public bool isTrigger;
-        public Vector2 offset;
         public abstract Bounds bounds { get; }
 
         protected static Bounds Around(IEnumerable<Vector2> points, float z)
@@ -48,7 +46,7 @@ namespace UnityEngine
 
         public override Bounds bounds
             => points.Length == 0 ? new Bounds(transform.position, Vector3.zero)
-                : Around(points.Select(p => (Vector2)transform.TransformPoint(p + offset)), transform.position.z);
+                : Around(points.Select(p => (Vector2)transform.TransformPoint(p)), transform.position.z);
     }
 
     public class CircleCollider2D : Collider2D
@@ -61,8 +59,7 @@ namespace UnityEngine
             {
                 Vector3 s = transform.lossyScale;
                 float r = radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y));
-                Vector2 c = transform.TransformPoint(offset);
-                return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(2 * r, 2 * r, 0));
+                return new Bounds(transform.position, new Vector3(2 * r, 2 * r, 0));
             }
         }
     }
@@ -76,7 +73,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Transform transform => collider.transform;
     }
 
     public struct ContactPoint2D
@@ -97,13 +93,8 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        internal static HashSet<(int, int)> ignored = new HashSet<(int, int)>();
-
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
-        {
-            if (ignore) ignored.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
-            else ignored.Remove((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
-        }
+        /// <summary>Nothing is simulated, so there are no collisions to ignore.</summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2) { }
 
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity,
             int layerMask = -5, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)

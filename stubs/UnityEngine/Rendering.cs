@@ -47,8 +47,6 @@ namespace UnityEngine
         public Color color = Color.white;
     }
 
-    public class Shader : Object { }
-
     public class Material : Object
     {
         internal readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
@@ -67,7 +65,6 @@ namespace UnityEngine
             foreach (var c in source.textureOffsets) textureOffsets[c.Key] = c.Value;
         }
 
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetColor(string propertyName, Color value) => colors[propertyName] = value;
         public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color c) ? c : new Color(0, 0, 0, 0);
         public void SetTextureScale(string propertyName, Vector2 value) => textureScales[propertyName] = value;
@@ -194,7 +191,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public struct AnimatorStateInfo
@@ -209,7 +205,6 @@ namespace UnityEngine
         string state = "";
         public void Play(string stateName) => state = stateName;
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };
     }
 

@@ -155,12 +155,10 @@ namespace UnityEngine
         public WWW(string url)
         {
             if (File.Exists(url)) bytes = File.ReadAllBytes(url);
-            else error = "Couldn't open file " + url;
         }
 
         public bool isDone => true;
         public byte[] bytes { get; }
-        public string error { get; }
     }
 
     public class WWWForm

@@ -28,10 +28,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable { }
 
-    public class Slider : Selectable
-    {
-        public float value;
-    }
+    public class Slider : Selectable { }
 }
 
 namespace UnityEngine.EventSystems
@@ -49,10 +46,7 @@ namespace UnityEngine.EventSystems
         public bool IsPointerOverGameObject(int pointerId) => false;
     }
 
-    public class PointerEventData
-    {
-        public Vector2 position;
-    }
+    public class PointerEventData { }
 
     public interface IDragHandler
     {
