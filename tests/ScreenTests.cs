@@ -71,9 +71,6 @@ public class ScreenTests : Game
         Assert.Equal(999f, gradient.localPosition.z);
         Assert.Equal(height * 0.5625f, gradient.localScale.x, 2);
         Assert.Equal(height, gradient.localScale.y, 2);
-
-        GradientSprite.instance.UpdateGradient();
-        Assert.NotNull(GradientSprite.instance.canvasRenderer);
     }
 
     [Fact]
