@@ -52,7 +52,7 @@ public class LocalDB {
 		streamingPath = string.Format("{0}/{1}", Application.dataPath+"/streaming-assets/", databaseName);
 #endif
 
-		if(File.Exists(streamingPath) == false) {
+		if(File.Exists(streamingPath) || streamingPath.StartsWith("jar:")) {
 			if(File.Exists(persistentPath) == false) {
 				upgrading = true;
 				Debug.Log("LocalDB: db was not in persistentPath, copy now!");

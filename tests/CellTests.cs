@@ -7,7 +7,6 @@ public class CellTests : Game
 
     public CellTests()
     {
-        SeedLevels();
         Play();
     }
 

@@ -17,7 +17,6 @@ public abstract class Game
     {
         Debug.output = TextWriter.Null;
         Directory.CreateDirectory(storage);
-        PlayerPrefs.DeleteAll();
         Load();
     }
 
@@ -28,16 +27,6 @@ public abstract class Game
     }
 
     protected SQLiteConnection Database => new SQLiteConnection(Path.Combine(storage, GameGlobals.local_db));
-
-    /// <summary>Stage 1 (from score 0) holds levels 1 and 2, stage 2 (from score 2) level 3; level 1 is unlocked.</summary>
-    protected static void SeedLevels()
-    {
-        foreach (string sql in new[] {
-            "INSERT INTO Stage (id, required_score_to_unlock) VALUES (1, 0), (2, 2)",
-            "INSERT INTO Level (id, stage_id, sort_order) VALUES (1, 1, 1), (2, 1, 2), (3, 2, 1)" })
-            Manager.localDB.ExecuteNonQuery(sql);
-        Manager.localDB.UnlockLevel(1);
-    }
 
     protected int Stat(string column, int level_id)
         => Database.ExecuteScalar<int>("SELECT " + column + " FROM LevelStats WHERE level_id = ?", level_id);

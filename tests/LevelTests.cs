@@ -8,7 +8,6 @@ public class LevelTests : Game
 {
     public LevelTests()
     {
-        SeedLevels();
         Play();
     }
 

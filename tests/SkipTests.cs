@@ -8,7 +8,6 @@ public class SkipTests : Game
     [Fact]
     public void SkipButtonComesAfterADelay_BouncesAndSkipsToTheNextLevel()
     {
-        SeedLevels();
         Play();
 
         Host.Step(GameGlobals.showSkip2 - 1f);
@@ -32,7 +31,6 @@ public class SkipTests : Game
     [Fact]
     public void RestartBringsTheButtonSooner_AndATouchShrinksIt()
     {
-        SeedLevels();
         Play();
         Scene.Tap("GameManager.RestartButtonTapped");
 
@@ -53,6 +51,7 @@ public class SkipTests : Game
     public void NoSkipButtonWithoutANextLevel()
     {
         Play();
+        Manager.SwitchToLevel(3);
         Host.Step(GameGlobals.showSkip2 + 1f);
         Assert.False(Skip.isShowing);
     }
