@@ -55,6 +55,7 @@ namespace UnityEngine
             Application.platform = platform;
             Application.systemLanguage = language;
             Application.persistentDataPath = persistentDataPath;
+            PlayerPrefs.Load();
         }
 
         public static void Frame(float dt = 1f / 60f, params Touch[] touches)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's runtime services: Time, Screen, Input and touches, Application,
-// Debug, PlayerPrefs (in memory), Resources (assets the host registers), LayerMask, QualitySettings,
+// Debug, PlayerPrefs (a file in the storage folder), Resources (assets the host registers), LayerMask, QualitySettings,
 // JsonUtility (public fields only, handed on to Newtonsoft.Json), WWW (local files) and WWWForm.
 using System;
 using System.Collections.Generic;
@@ -83,13 +83,37 @@ namespace UnityEngine
 
     public static class PlayerPrefs
     {
-        internal static Dictionary<string, object> values = new Dictionary<string, object>();
+        static Dictionary<string, object> values = new Dictionary<string, object>();
+        static string file => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
+        /// <summary>Reads the device's stored preferences; the host calls it when the device is set.</summary>
+        internal static void Load()
+        {
+            values = File.Exists(file)
+                ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None })
+                    .ToDictionary(p => p.Key, p => p.Value is long l ? (int)l : p.Value)
+                : new Dictionary<string, object>();
+        }
+
+        static void Save() => File.WriteAllText(file, JsonConvert.SerializeObject(values));
+
+        static void Set(string key, object value)
+        {
+            values[key] = value;
+            Save();
+        }
+
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static void SetInt(string key, int value) => values[key] = value;
+        public static void SetInt(string key, int value) => Set(key, value);
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
-        public static void SetString(string key, string value) => values[key] = value;
+        public static void SetString(string key, string value) => Set(key, value);
         public static bool HasKey(string key) => values.ContainsKey(key);
-        public static void DeleteAll() => values.Clear();
+
+        public static void DeleteAll()
+        {
+            values.Clear();
+            Save();
+        }
     }
 
     public static class Resources
