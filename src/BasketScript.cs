@@ -75,6 +75,7 @@ public class BasketScript : MonoBehaviour
             elapsedTime = Mathf.Min(duration, elapsedTime + Time.deltaTime);
             yield return new WaitForEndOfFrame();
         }
+        rend.materials[0].SetColor("_EmissionColor", srcColor);
     }
 
 }

@@ -62,9 +62,9 @@ public class LevelPlateScript : MonoBehaviour
 		while(elapsedTime < duration) {
 			canvasGroup.alpha = elapsedTime/duration;
 			yield return new WaitForEndOfFrame();
-			// Clamping to duration makes the last pass reach exactly 1, and the loop then ends.
 			elapsedTime = Mathf.Min(duration, elapsedTime + Time.deltaTime);
 		}
+		canvasGroup.alpha = 1;
 			
 		// hold
 		yield return new WaitForSecondsRealtime(0.7f);

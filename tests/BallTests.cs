@@ -93,7 +93,7 @@ public class BallTests : Game
         Assert.True(Scene.basket.GetComponent<BasketScript>().audioSource.isPlaying);
         Host.Step(0.5f);
         Color faded = basket.GetColor("_EmissionColor");
-        Assert.True(faded.g < 0.1f);
+        Assert.Equal(before, faded);
 
         Ball.ballItem = new BallItem { ballColor = BallColor.blue };
         Host.Contact(Scene.ball, Scene.basket.GetComponent<Collider2D>(), new Vector2(0, -7), new Vector2(20, 12));

@@ -16,7 +16,7 @@ public class ScreenTests : Game
         Host.Step(0.45f);
         Assert.Equal(0f, group.alpha);
         Host.Step(0.45f);
-        Assert.InRange(group.alpha, 0.9f, 1f);
+        Assert.Equal(1f, group.alpha);
         Host.Step(0.8f);
         Assert.InRange(group.alpha, 0.1f, 0.99f);
         Host.Step(1f);
