@@ -22,13 +22,22 @@ static class Program
         {
             string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             if (w.Length == 0) continue;
-            switch (w[0])
+            try
             {
-                case "step": Host.Step(F(w[1])); break;
-                case "tap": Scene.Tap(w[1], w.Skip(2).ToArray()); break;
-                case "drag": Scene.Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
-                case "ball": Scene.Ball(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
-                default: Console.Error.WriteLine("unknown command: " + w[0]); continue;
+                switch (w[0])
+                {
+                    case "step": Host.Step(F(w[1])); break;
+                    case "tap": Scene.Tap(w[1], w.Skip(2).ToArray()); break;
+                    case "drag": Scene.Drag(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
+                    case "ball": Scene.Ball(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;
+                    case "hit": Scene.Hit(w[1], F(w[2]), F(w[3])); break;
+                    default: Console.Error.WriteLine("unknown command: " + w[0]); continue;
+                }
+            }
+            catch (Exception e)
+            {
+                // As the engine does, a script's exception is logged and the game goes on.
+                Console.Error.WriteLine((e.InnerException ?? e).Message);
             }
             Console.WriteLine(Scene.Status());
         }

@@ -256,6 +256,16 @@ public static class Scene
         Host.Frame();
     }
 
+    /// <summary>The physics engine's contact: the scene object NAME hits what lies at its position with that relative velocity.</summary>
+    public static void Hit(string name, float vx, float vy)
+    {
+        GameObject self = GameObject.Find(name);
+        Vector2 at = self.transform.position;
+        Collider2D other = Physics2D.CircleCastAll(at, 0.1f, Vector2.zero, 0).Select(h => h.collider).First(c => c.gameObject != self);
+        Host.Contact(self, other, new Vector2(vx, vy), at);
+        Host.Frame();
+    }
+
     /// <summary>A button calling the public handler Type.Method on the scene's component of that type.</summary>
     public static object Tap(string handler, params string[] args)
     {
@@ -281,8 +291,9 @@ public static class Scene
         BallScript ballScript = ball.GetComponent<BallScript>();
         PlayerData player = GameManager.instance.playerData;
         return string.Format(CultureInfo.InvariantCulture,
-            "state={0} views={1} soil={2} area={3:F1} ball=({4:F2},{5:F2}) inBasket={6} levelComplete={7} score={8} solutions={9}",
+            "state={0} views={1} soil={2} area={3:F1} ball=({4:F2},{5:F2}) inBasket={6} levelComplete={7} score={8} solutions={9} level={10} continue={11} skip={12}",
             UIManager.state, views, Soil().Count(), Soil().Sum(p => p.area), ball.transform.position.x, ball.transform.position.y,
-            ballScript.inBasket, LevelCompleteView.instance.gameObject.activeSelf, player.score, player.solutions);
+            ballScript.inBasket, LevelCompleteView.instance.gameObject.activeSelf, player.score, player.solutions, player.level_id,
+            LevelCompleteView.instance.continueButton.gameObject.activeInHierarchy, GameView.instance.skipButton.isShowing);
     }
 }

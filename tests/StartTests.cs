@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DigIt;
 using UnityEngine;
 using Xunit;
@@ -59,5 +62,53 @@ public class StartTests : Game
 
         RestInBasket();
         Assert.True(LevelCompleteView.instance.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ASecondStartOnTheSameStorageKeepsThePreferences_AFreshOneDoesNot()
+    {
+        Play();
+        RestInBasket();
+        Manager.playerData.AddSolutions(2);
+
+        string other = storage + "-other";
+        Directory.CreateDirectory(other);
+        Scene.Load(other);
+        Assert.Equal(0, Manager.playerData.score);
+
+        Load();
+        Assert.Equal(1, Manager.playerData.score);
+        Assert.Equal(GameGlobals.solutionsFromStart + 2, Manager.playerData.solutions);
+    }
+
+    [Fact]
+    public void TheStartTurnsCommandsIntoInputs_AndGoesOnAfterAScriptsError()
+    {
+        var output = new StringWriter();
+        var errors = new StringWriter();
+        TextReader stdin = Console.In;
+        TextWriter stdout = Console.Out, stderr = Console.Error;
+        Console.SetIn(new StringReader("tap GameManager.PlayButtonTapped\ntap GameManager.HintButtonTapped\nhit Bomb 0 6\nstep 1\n"));
+        Console.SetOut(output);
+        Console.SetError(errors);
+        int code;
+        try
+        {
+            code = (int)typeof(Scene).Assembly.EntryPoint.Invoke(null, new object[] { new[] { storage } });
+        }
+        finally
+        {
+            Console.SetIn(stdin);
+            Console.SetOut(stdout);
+            Console.SetError(stderr);
+        }
+
+        string[] lines = output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries);
+        float Area(int line) => float.Parse(Regex.Match(lines[line], @"area=([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+        Assert.Equal(0, code);
+        Assert.Equal(5, lines.Length);
+        Assert.Contains("Value cannot be null", errors.ToString());
+        Assert.Contains("level=1 continue=False skip=False", lines[1]);
+        Assert.True(Area(3) < Area(1));
     }
 }
