@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's runtime services: Time, Screen, Input and touches, Application,
-// Debug, PlayerPrefs (a file in the storage folder), Resources (assets the host registers), LayerMask, QualitySettings,
-// JsonUtility (public fields only, handed on to Newtonsoft.Json), WWW (local files) and WWWForm.
+// Debug, PlayerPrefs (a file in the storage folder), Resources (assets the host registers),
+// LayerMask, QualitySettings, JsonUtility (public fields only, handed on to Newtonsoft.Json),
+// WWW (local files) and WWWForm.
 using System;
 using System.Collections.Generic;
 using System.IO;
