@@ -56,10 +56,10 @@ public class LevelCellButtonScript : MonoBehaviour
 
     public virtual void LevelCellButtonTapped()
     {
-        // Holding left Alt calls LockLevel, then draws the cell as unlocked and unsolved.
+        // Holding left Alt calls UnlockLevel, then draws the cell as unlocked and unsolved.
         if (Input.GetKey(KeyCode.LeftAlt))
         {
-            GameManager.instance.localDB.LockLevel(level_id);
+            GameManager.instance.localDB.UnlockLevel(level_id);
             UpdateCell(true, false);
         }else{
         	if (unlocked)

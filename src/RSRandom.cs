@@ -54,7 +54,7 @@ public class RSRandom
 
     static uint Generate()
     {
-        return seed = seed * 16807 % 2147483647;
+        return seed = (uint)((ulong)seed * 16807 % 2147483647);
     }
 
     public static int WeightedRandom(int min, int max, float gamma)

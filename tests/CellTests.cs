@@ -36,7 +36,7 @@ public class CellTests : Game
     }
 
     [Fact]
-    public void PlainCellScrollsToTheCurrentLevel_AndAltLocksItsLevel()
+    public void PlainCellScrollsToTheCurrentLevel_AndAltUnlocksItsLevel()
     {
         LevelCellButtonScript cell = GameObject.Find("LevelButton").GetComponent<LevelCellButtonScript>();
         ((RectTransform)cell.transform).anchoredPosition = new Vector2(0, -300);
@@ -45,10 +45,11 @@ public class CellTests : Game
         Assert.True(cell.currentImage.gameObject.activeSelf);
         Assert.Equal(300f, StageView.instance.content.anchoredPosition.y);
 
+        cell.Setup(2, "2", false, false);
         Host.HoldKey(KeyCode.LeftAlt, true);
         cell.LevelCellButtonTapped();
         Host.HoldKey(KeyCode.LeftAlt, false);
-        Assert.Equal(0, Stat("unlocked", 1));
+        Assert.Equal(1, Stat("unlocked", 2));
         Assert.Same(cell.playSprite, cell.statusImage.sprite);
     }
 

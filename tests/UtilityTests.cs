@@ -10,6 +10,10 @@ public class UtilityTests : Game
     {
         RSRandom.SetSeed(1);
         Assert.Equal(16807u, RSRandom.GetSeed());
+        RSRandom.Value();
+        RSRandom.Value();
+        Assert.Equal(1622650073u, RSRandom.GetSeed());
+        RSRandom.SetSeed(1);
         int[] first = Enumerable.Range(0, 50).Select(i => RSRandom.Range(2, 5)).ToArray();
         RSRandom.SetSeed(0);
         Assert.Equal(first, Enumerable.Range(0, 50).Select(i => RSRandom.Range(2, 5)));
