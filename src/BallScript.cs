@@ -180,15 +180,14 @@ public class BallScript : MonoBehaviour
 
     public void CheckIfBelowBasket()
     {
-        // This runs only once per ball. BallIsLost(false) fires at most once.
-        if (belowBasket) return;
+        // This runs only once per ball, never in a basket. BallIsLost(false) fires at most once.
+        if (belowBasket || inBasket) return;
         float value = transform.position.y;
         foreach (BallItem ballItem in DigIt.GameManager.instance.levelData.ballItems)
         {
             float yPos = ballItem.basketPos.y;
-            // This tests this ball's isFull, not the loop item's, so once this ball's item is
-            // full, no basket counts.
-            if (!this.ballItem.isFull && ballItem.ballColor == this.ballItem.ballColor) {
+            // A full basket can take no ball, so it does not count.
+            if (!ballItem.isFull && ballItem.ballColor == this.ballItem.ballColor) {
                 if (yPos > value) {
                     value = yPos;
                 }

@@ -34,9 +34,14 @@ public class BallTests : Game
     }
 
     [Fact]
-    public void BallResting_BelowItsBasketIsLost_AndAMovingBallIsNotChecked()
+    public void BallResting_BelowAnOpenBasketIsLost_AndAMovingBallIsNotChecked()
     {
         Scene.Ball(20, 30, 0, 1);
+        Assert.False(Ball.belowBasket);
+
+        Manager.levelData.ballItems.Add(new BallItem { ballColor = Ball.ballItem.ballColor, basketPos = new Vector2(30, 40), isFull = true });
+        Scene.Ball(25, 20, 0, 1);
+        Host.Step(3f);
         Assert.False(Ball.belowBasket);
 
         Scene.Ball(25, 5, 0, 1);
