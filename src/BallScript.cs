@@ -316,7 +316,7 @@ public class BallScript : MonoBehaviour
         float startVolume = rollSource.volume;
         while (elapsedTime < duration){
             rollSource.volume = RSLerp.EaseInCubic(startVolume, 0f, elapsedTime, duration);
-            elapsedTime = Mathf.Min(duration, elapsedTime + Time.fixedUnscaledDeltaTime);
+            elapsedTime = Mathf.Min(duration, elapsedTime + Time.unscaledDeltaTime);
             yield return new WaitForEndOfFrame();
         }
         rollSource.volume = 0;
@@ -335,7 +335,7 @@ public class BallScript : MonoBehaviour
         {
             float scaleDown = RSLerp.EaseOutBounce(startWidth, 1f, elapsedTime, duration);
             scaleObject.localScale = Vector3.up * RSLerp.EaseOutBounce(startHeight, 1f, elapsedTime, duration) + Vector3.right * scaleDown + Vector3.forward;
-            elapsedTime = Mathf.Min(duration, elapsedTime + Time.fixedUnscaledDeltaTime);
+            elapsedTime = Mathf.Min(duration, elapsedTime + Time.unscaledDeltaTime);
             yield return new WaitForEndOfFrame();
         }
         scaleObject.localScale = Vector3.one;

@@ -80,7 +80,7 @@ public class LevelCompleteView : ViewScript
         }
 
         if (SettingsView.instance.musicOn) {
-            musicSource.Stop();
+            musicSource.Play();
         }
 
         continueButton.interactable = true;

@@ -72,8 +72,10 @@ public class LocalDB {
 					} catch (Exception) {
 					}
 				}
+				loadDb.Dispose();
 #endif
-			} else if(upgrading) {
+			}
+			if(upgrading) {
 				// reset last login so player will use the last_streaming-change
 				PlayerPrefs.SetString("last_login", GameGlobals.streaming_db_date);
 			}

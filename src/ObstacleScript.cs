@@ -44,6 +44,9 @@ public class ObstacleScript : MonoBehaviour
 			return;
 		}
 		AudioClip[] arr = new AudioClip[0];
+		if(collision.collider.tag == "sand") {
+			arr = sandClips;
+		}
 		if(collision.collider.tag == "soil") {
 			arr = sandClips;
 		}
@@ -146,7 +149,7 @@ public class ObstacleScript : MonoBehaviour
 			rollSource.volume = RSLerp.EaseInCubic(startVolume, 0, elapsedTime, duration);
 			yield return new WaitForEndOfFrame();
 			// Advances by the unscaled fixed step, so time scale does not slow the fade.
-			elapsedTime = Mathf.Min(duration, elapsedTime + Time.fixedUnscaledDeltaTime);
+			elapsedTime = Mathf.Min(duration, elapsedTime + Time.unscaledDeltaTime);
 		}
 		rollSource.volume = 0;
 	}

@@ -50,6 +50,7 @@ public class SkipButton : MonoBehaviour, IDragHandler
 
         label.text = LocalizationManager.GetLocalizedValue("Skip.button", "Skip?");
         label.text = LocalizationManager.GetLocalizedValue("Solution.button", "Free Solution");
+        StopCoroutine("Shrink_CR");
         ResetButton();
         // Coroutines are started by name so they can be stopped by name. The names must match the
         // method names exactly.

@@ -20,14 +20,15 @@ public class StarParticle : MonoBehaviour
 	{
 		this.scale = scale;
 		pos = rectTransform.position;
-		// Particles are spread evenly along the perimeter by index, with up to 0.1 random jitter.
+		// Particles are spread evenly along the perimeter by index, with up to 0.1 random jitter that
+		// wraps past the end back onto the top edge.
 		float x = 1f * index / amount;
 		// r1 and r2 are the width and height shares of the perimeter. For 200x100, r1 = 1/3 and r2
 		// = 1/6, so index 5 of 20 (0.25) lands on the top edge.
 		float nor = (rectTransform.rect.height + rectTransform.rect.width) * 2;
 		float r1 = rectTransform.rect.width * 1f / nor;
 		float r2 = rectTransform.rect.height * 1f / nor;
-		float r = x + Random.value * 0.1f;
+		float r = (x + Random.value * 0.1f) % 1f;
 		// Edges are walked clockwise: top, right, bottom, left.
 		if (r <= r1)
 		{
@@ -110,7 +111,7 @@ public class StarParticle : MonoBehaviour
 			transform.localScale = Vector3.one * size;
 
 			yield return new WaitForEndOfFrame();
-			elapsedTime = Mathf.Min(duration, elapsedTime + Time.deltaTime);
+			elapsedTime = Mathf.Min(duration, elapsedTime + Time.unscaledDeltaTime);
 		}
 
 		// The particle removes itself once it has shrunk.

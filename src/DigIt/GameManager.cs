@@ -485,12 +485,13 @@ namespace DigIt
                 {
                     Obstacle obstacle = levelData.obstacles[obstacleIndex];
                     string prefab_name = obstacle.type.ToString();
-                    GameObject go = Instantiate(PrefabManager.instance.getPrefab(prefab_name));
+                    GameObject go = PrefabManager.instance.getPrefab(prefab_name);
                     if (go == null)
                     {
                         Debug.Log("prefab not found:" + prefab_name);
                         break;
                     }
+                    go = Instantiate(go);
                     go.name = prefab_name;
                     go.transform.SetParent(obstaclesParent.transform);
                     go.transform.position = new Vector3(obstacle.pos.x, obstacle.pos.y, 4f + offsetY);
@@ -680,9 +681,7 @@ namespace DigIt
                                 float radius = Mathf.Max(0.5f, obstacle.ballRadius);
                                 go.transform.position = new Vector3(obstacle.pos.x, obstacle.pos.y, 2f);
                                 go.transform.localScale = Vector3.one * radius * 2f;
-                                // This mass uses the raw ballRadius, while the scale and hole use
-                                // the clamped radius.
-                                go.GetComponent<Rigidbody2D>().mass = 1.2f * obstacle.ballRadius;
+                                go.GetComponent<Rigidbody2D>().mass = 1.2f * radius;
                                 // Bombs get a 0.6-unit clearance around their clamped radius.
                                 CutRoundHoleAt(obstacle.pos, radius + 0.6f, false);
                             }
@@ -2140,7 +2139,7 @@ namespace DigIt
         IEnumerator TakeScreenshot()
         {
             Debug.Log("TakeScreenshotA");
-            yield return null;
+            yield return new WaitForEndOfFrame();
             int width = Screen.width;
             int height = Screen.height;
             Debug.Log("TakeScreenshotB");

@@ -21,7 +21,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static int frameCount { get; internal set; }
     }
 
@@ -175,7 +174,7 @@ namespace UnityEngine
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
     }
 
-    public class WWW
+    public class WWW : IDisposable
     {
         public WWW(string url)
         {
@@ -184,6 +183,7 @@ namespace UnityEngine
 
         public bool isDone => true;
         public byte[] bytes { get; }
+        public void Dispose() { }
     }
 
     public class WWWForm
