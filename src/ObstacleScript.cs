@@ -148,7 +148,7 @@ public class ObstacleScript : MonoBehaviour
 		while(elapsedTime < duration) {
 			rollSource.volume = RSLerp.EaseInCubic(startVolume, 0, elapsedTime, duration);
 			yield return new WaitForEndOfFrame();
-			// Advances by the unscaled fixed step, so time scale does not slow the fade.
+			// Advances by the unscaled frame time, so time scale does not slow the fade.
 			elapsedTime = Mathf.Min(duration, elapsedTime + Time.unscaledDeltaTime);
 		}
 		rollSource.volume = 0;
