@@ -204,54 +204,54 @@ public class ArcWallScript : MonoBehaviour {
         countT++;
 
         // Five strips sweep the cross-section around the arc: outer face, outer bevel, front flat,
-        // inner bevel, and inner face. Each strip joins the (z, radius) pair
-        // oneDotFive/threeDotFive to twoDotFive/fourDotFive.
+        // inner bevel, and inner face. Each strip joins (fromZ, fromRadius) to
+        // (toZ, toRadius).
         for (int i = 0; i < stacks; i++) {
-            float oneDotFive;
-            float twoDotFive;
-            float threeDotFive;
-            float fourDotFive;
+            float fromZ;
+            float toZ;
+            float fromRadius;
+            float toRadius;
             switch (i) {
                 // The default case also serves stack 0. The compiler needs every variable assigned
                 // on all paths.
                 default:
-                    oneDotFive = zpos;
-                    twoDotFive = -zpos + stepz * flatFar1;
-                    threeDotFive = radmaxOut;
-                    fourDotFive = radmaxOut;
+                    fromZ = zpos;
+                    toZ = -zpos + stepz * flatFar1;
+                    fromRadius = radmaxOut;
+                    toRadius = radmaxOut;
                     break;
                 case 1:
-                    oneDotFive = -zpos + stepz * flatFar1;
-                    twoDotFive = -zpos;
-                    threeDotFive = radmaxOut;
-                    fourDotFive = radmaxOut - stepz * deltaRad;
+                    fromZ = -zpos + stepz * flatFar1;
+                    toZ = -zpos;
+                    fromRadius = radmaxOut;
+                    toRadius = radmaxOut - stepz * deltaRad;
                     break;
                 case 2:
-                    oneDotFive = -zpos;
-                    twoDotFive = -zpos;
-                    threeDotFive = radmaxOut - stepz * deltaRad;
-                    fourDotFive = radminOut + stepz * deltaRad;
+                    fromZ = -zpos;
+                    toZ = -zpos;
+                    fromRadius = radmaxOut - stepz * deltaRad;
+                    toRadius = radminOut + stepz * deltaRad;
                     break;
                 case 3:
-                    oneDotFive = -zpos;
-                    twoDotFive = -zpos + stepz * flatFar1;
-                    threeDotFive = radminOut + stepz * deltaRad;
-                    fourDotFive = radminOut;
+                    fromZ = -zpos;
+                    toZ = -zpos + stepz * flatFar1;
+                    fromRadius = radminOut + stepz * deltaRad;
+                    toRadius = radminOut;
                     break;
                 case 4:
-                    oneDotFive = -zpos + stepz * flatFar1;
-                    twoDotFive = zpos;
-                    threeDotFive = radminOut;
-                    fourDotFive = radminOut;
+                    fromZ = -zpos + stepz * flatFar1;
+                    toZ = zpos;
+                    fromRadius = radminOut;
+                    toRadius = radminOut;
                     break;
             }
 
             for (int j = 0; j <= sectors; j++) {
-                float baseangle = (float)(1 * arcAngle * j) / sectors;
-                vertices[count] = new Vector3(threeDotFive * Mathf.Cos(baseangle), threeDotFive * Mathf.Sin(baseangle), oneDotFive);
+                float baseangle = arcAngle * j / sectors;
+                vertices[count] = new Vector3(fromRadius * Mathf.Cos(baseangle), fromRadius * Mathf.Sin(baseangle), fromZ);
                 normalArray[count] = -Vector3.left;
                 count++;
-                vertices[count] = new Vector3(fourDotFive * Mathf.Cos(baseangle), fourDotFive * Mathf.Sin(baseangle), twoDotFive);
+                vertices[count] = new Vector3(toRadius * Mathf.Cos(baseangle), toRadius * Mathf.Sin(baseangle), toZ);
                 normalArray[count] = -Vector3.left;
                 count++;
                 // The last column adds vertices only. Indices count and count+1 point into the
@@ -278,7 +278,7 @@ public class ArcWallScript : MonoBehaviour {
         // The collider outline runs along the outer edge, then back along the inner edge in
         // reverse order, giving one closed polygon with no self-crossing.
         for (int j = 0; j <= sectors; j++) {
-            float angle2 = (float)(1.0f * arcAngle * j) / sectors;
+            float angle2 = arcAngle * j / sectors;
             float a = Mathf.Cos(angle2);
             float b = Mathf.Sin(angle2);
             Vector2 pointsA = new Vector2(radmaxOut * a, radmaxOut * b);
