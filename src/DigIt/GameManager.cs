@@ -209,17 +209,17 @@ namespace DigIt
             // Gravity is set 0.1 seconds after activation so the newly enabled balls exist. Both
             // ball tags end up with gravity 2.
             yield return new WaitForSeconds(0.1f);
-            GameObject[] Ballno1 = GameObject.FindGameObjectsWithTag("NORMALBALL");
-            GameObject[] Ballno2 = GameObject.FindGameObjectsWithTag("SANDBALL");
+            GameObject[] normalBalls = GameObject.FindGameObjectsWithTag("NORMALBALL");
+            GameObject[] sandBalls = GameObject.FindGameObjectsWithTag("SANDBALL");
 
-            for (int i = 0; i < Ballno1.Length; i++)
+            for (int i = 0; i < normalBalls.Length; i++)
             {
-                Ballno1[i].GetComponent<Rigidbody2D>().gravityScale = 2;
+                normalBalls[i].GetComponent<Rigidbody2D>().gravityScale = 2;
             }
 
-            for (int i = 0; i < Ballno2.Length; i++)
+            for (int i = 0; i < sandBalls.Length; i++)
             {
-                Ballno2[i].GetComponent<Rigidbody2D>().gravityScale = 2;
+                sandBalls[i].GetComponent<Rigidbody2D>().gravityScale = 2;
             }
         }
         void Start()
@@ -340,7 +340,7 @@ namespace DigIt
                     for (int x = 0; x < GameGlobals.soilColumns; x++)
                     {
                         // The default soil is solid except for the last two rows.
-                        levelDataIn.soilItems.Add(y < GameGlobals.soilRows - 2 ? true : false);
+                        levelDataIn.soilItems.Add(y < GameGlobals.soilRows - 2);
                     }
                 }
             }
@@ -362,7 +362,7 @@ namespace DigIt
             ballsParent = GameObject.Find("GameLevel/Balls");
 
             // ar is width divided by height. For example, 1080x1920 gives 0.5625.
-            float ar = ((float)Screen.width) * 1f / ((float)Screen.height);
+            float ar = (float)Screen.width / Screen.height;
 
             #region scene objects
             // LEVEL: obstacles and balls
@@ -554,9 +554,9 @@ namespace DigIt
                                 subgo = go.transform.GetChild(0);
                                 // Inner cube scale leaves a 0.5-unit rim. For example, width 4
                                 // gives 1 - 0.125 = 0.875.
-                                subgo.localScale = new Vector3((float)(1f - paddingSpace / (boardWidth)), (float)(1f - paddingSpace / (boardHeight)), (float)(1f - paddingSpace / textureCubeSize));
+                                subgo.localScale = new Vector3(1f - paddingSpace / boardWidth, 1f - paddingSpace / boardHeight, 1f - paddingSpace / textureCubeSize);
                                 Material cubeMaterial = subgo.GetComponent<MeshRenderer>().material;
-                                cubeMaterial.SetTextureScale("_MainTex", new Vector2((float)(obstacle.length * textureScale * 0.0075f), (float)(obstacle.height * textureScale * 0.0075f)));
+                                cubeMaterial.SetTextureScale("_MainTex", new Vector2(obstacle.length * textureScale * 0.0075f, obstacle.height * textureScale * 0.0075f));
                                 cubeMaterial.SetTextureOffset("_MainTex", new Vector2(RSRandom.Value(1f), 0f));
 
                                 Vector2 holeSize = textureCubeScale;
@@ -661,10 +661,10 @@ namespace DigIt
                                     Vector2 lengthValue = new Vector2(RSMath.Cos(obstacle.rotation), RSMath.Sin(obstacle.rotation));
                                     Vector2 heightValue = new Vector2(RSMath.Cos(obstacle.rotation + 90f), RSMath.Sin(obstacle.rotation + 90f));
                                     Vector2 lengthOffset = lengthValue * obstacle.length * 0.5f;
-                                    Vector2 heightOffset = heightValue * (float)obstacle.height * 0.5f;
+                                    Vector2 heightOffset = heightValue * obstacle.height * 0.5f;
                                     CutRoundedLine(obstacle.pos - lengthOffset - heightOffset, obstacle.pos + lengthOffset - heightOffset, obstacle.radius, false);
                                     CutRoundedLine(obstacle.pos + lengthOffset + heightOffset, obstacle.pos - lengthOffset + heightOffset, obstacle.radius, false);
-                                    CutBoxHoleAt(obstacle.pos, new Vector2(obstacle.length + Mathf.Max(0f, obstacle.radius * 2f), (float)obstacle.height), obstacle.rotation, false);
+                                    CutBoxHoleAt(obstacle.pos, new Vector2(obstacle.length + Mathf.Max(0f, obstacle.radius * 2f), obstacle.height), obstacle.rotation, false);
                                 }
                                 else
                                 {
@@ -718,10 +718,10 @@ namespace DigIt
                                 else
                                 {
                                     Debug.Log("pos:" + pos);
-                                    var o = go.GetComponent<HeavyButtonScript>();
+                                    var heavyButton = go.GetComponent<HeavyButtonScript>();
                                     // Without a length, the button position comes from the main
                                     // view layout rather than from the level data.
-                                    pos = MainView.instance.GetButtonPos(o.index);
+                                    pos = MainView.instance.GetButtonPos(heavyButton.index);
                                     CutRoundHoleAt(pos, obstacle.radius * scaleSize, false);
                                 }
                                 go.transform.position = new Vector3(pos.x, pos.y, 2.9f);
@@ -852,7 +852,7 @@ namespace DigIt
                                 go.GetComponent<MeshRenderer>().material.SetTextureScale("_MainTex", new Vector2(obstacle.length / 16f, 1f));
                                 // length holds an arc angle in degrees here and is passed on in
                                 // radians.
-                                go.GetComponent<ArcWallScript>().Setup(obstacle.radius, (float)(obstacle.length * Mathf.PI / 180.0f));
+                                go.GetComponent<ArcWallScript>().Setup(obstacle.radius, obstacle.length * Mathf.PI / 180.0f);
                             }
                             break;
 
@@ -1580,7 +1580,7 @@ namespace DigIt
         {
             // The corner is a quarter disc. There are 10 arc points from angle to angle + 90
             // degrees, and the square corner point closes the shape.
-            float angleRadian = (float)((angle) * Mathf.PI / 180.0f);
+            float angleRadian = angle * Mathf.PI / 180.0f;
             int vertexCount = 10;
             radius *= scale;
             // find all polygons withing min area box
@@ -1593,7 +1593,7 @@ namespace DigIt
                 List<IntPoint> cutterPath = new List<IntPoint>(vertexCount + 1);
                 for (int i = 0; i < vertexCount; i++)
                 {
-                    float ang = (float)(Mathf.PI * 0.5f * i / (vertexCount) + angleRadian);
+                    float ang = Mathf.PI * 0.5f * i / vertexCount + angleRadian;
                     cutterPath.Add(new IntPoint(scale * pos.x + radius * Mathf.Cos(ang), scale * pos.y + radius * Mathf.Sin(ang)));
                 }
                 // Only the four right angles add the closing corner point. Any other angle leaves
@@ -2158,8 +2158,7 @@ namespace DigIt
             form.AddField("frameCount", Time.frameCount.ToString());
             form.AddField("user_id", localDB.user_id);
             form.AddBinaryData("screenshot", imageBytes, "level.jpg", "image/jpg");
-            string ld = JsonUtility.ToJson(levelData);
-            form.AddField("leveldata", ld);
+            form.AddField("leveldata", JsonUtility.ToJson(levelData));
             form.AddField("solution", JsonUtility.ToJson(solution));
             form.AddField("level_id", levelData.level_id);
             form.AddField("user_id", localDB.user_id);
