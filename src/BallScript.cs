@@ -89,22 +89,17 @@ public class BallScript : MonoBehaviour
 
         shine.material.renderQueue = 2000;
         rigidbody = GetComponent<Rigidbody2D>();
-        // NameToLayer returns the layer index, not a bit mask. These fields are compared with
-        // gameObject.layer, which is also an index.
-        LayerMask soilLayerMask = LayerMask.NameToLayer("soil");
-        soilLayer = soilLayerMask.value;
+        // NameToLayer returns the layer index, which gameObject.layer is compared with.
+        soilLayer = LayerMask.NameToLayer("soil");
 
         gameObject.layer = LayerMask.NameToLayer("ball");
         renderer.gameObject.layer = LayerMask.NameToLayer("ball");
 
-        LayerMask basketLayerMask = LayerMask.NameToLayer("basket_ball");
-        basketLayer = basketLayerMask.value;
+        basketLayer = LayerMask.NameToLayer("basket_ball");
 
-        LayerMask airLayerMask = LayerMask.NameToLayer("air");
-        airLayer = airLayerMask.value;
+        airLayer = LayerMask.NameToLayer("air");
 
-        LayerMask obstacleLayerMask = LayerMask.NameToLayer("obstacle");
-        obstacleLayer = obstacleLayerMask.value;
+        obstacleLayer = LayerMask.NameToLayer("obstacle");
 
 
 
@@ -349,8 +344,8 @@ public class BallScript : MonoBehaviour
     public void BombDidExplode(BombScript bomb)
     {
         if (inBasket) return;
-        Vector3 dirAngle = transform.position - bomb.transform.position;
-        float dist = dirAngle.magnitude;
+        Vector3 direction = transform.position - bomb.transform.position;
+        float dist = direction.magnitude;
 
       
        
@@ -363,7 +358,7 @@ public class BallScript : MonoBehaviour
 
         if (dist == 0 || rigidbody == null) return;
 
-        rigidbody.AddForce(GameGlobals.bombForce * bomb.scale * dirAngle.normalized / dist, ForceMode2D.Impulse);
+        rigidbody.AddForce(GameGlobals.bombForce * bomb.scale * direction.normalized / dist, ForceMode2D.Impulse);
     }
     public void DidTilt(Vector3 tilt)
     {

@@ -15,11 +15,11 @@ public class GameGlobals : MonoBehaviour {
     public static int first_level_id = 1000;
 
     //Player settings
-    public static int soilColumns = 5;
-    public static int soilRows = 10;
     /// <summary>
     /// Soil grid defaults to 5 columns by 10 rows.
     /// </summary>
+    public static int soilColumns = 5;
+    public static int soilRows = 10;
     public static int soilMultiple = 2;
     public static float cutRadius = 3;
     public static float bombForce = 300;

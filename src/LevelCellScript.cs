@@ -90,7 +90,7 @@ public class LevelCellScript : LevelCellButtonScript
 
     public void ShowNow()
     {
-        transform.localScale = Vector3.one * 1f;
+        transform.localScale = Vector3.one;
 
         currentImage.gameObject.SetActive(GameManager.instance.playerData.level_id == level_id);
     }

@@ -49,7 +49,7 @@ public class RSRandom
 
     static float NextDouble()
     {
-        return (float)Generate() / (float)Int32.MaxValue;
+        return (float)Generate() / Int32.MaxValue;
     }
 
     static uint Generate()

@@ -175,7 +175,7 @@ public class SkipButton : MonoBehaviour, IDragHandler
             yield return new WaitForEndOfFrame();
             elapsedTime = Mathf.Min(duration, elapsedTime + Time.deltaTime);
         }
-        min.x = (float)(1 - startHeight / startWidth);
+        min.x = 1 - startHeight / startWidth;
         buttonTRN.anchorMin = min;
 
         moving = false;

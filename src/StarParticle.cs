@@ -25,9 +25,9 @@ public class StarParticle : MonoBehaviour
 		float x = 1f * index / amount;
 		// r1 and r2 are the width and height shares of the perimeter. For 200x100, r1 = 1/3 and r2
 		// = 1/6, so index 5 of 20 (0.25) lands on the top edge.
-		float nor = (rectTransform.rect.height + rectTransform.rect.width) * 2;
-		float r1 = rectTransform.rect.width * 1f / nor;
-		float r2 = rectTransform.rect.height * 1f / nor;
+		float perimeter = (rectTransform.rect.height + rectTransform.rect.width) * 2;
+		float r1 = rectTransform.rect.width / perimeter;
+		float r2 = rectTransform.rect.height / perimeter;
 		float r = (x + Random.value * 0.1f) % 1f;
 		// Edges are walked clockwise: top, right, bottom, left.
 		if (r <= r1)
