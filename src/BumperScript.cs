@@ -47,10 +47,10 @@ public class BumperScript : MonoBehaviour
         if (state == BumperState.idle)
         {
             // Impulse of 30 along the bumper's own up axis, applied at the first contact point.
-            Vector2 vel = transform.up * 30f;
+            Vector2 impulse = transform.up * 30f;
             // Only fires while idle, so a body resting on an animating bumper gets one push per
             // cycle.
-            collision.rigidbody.AddForceAtPosition(vel, collision.contacts[0].point, ForceMode2D.Impulse);
+            collision.rigidbody.AddForceAtPosition(impulse, collision.contacts[0].point, ForceMode2D.Impulse);
 
             BumpNow();
         }

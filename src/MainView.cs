@@ -26,11 +26,11 @@ public class MainView : ViewScript {
 	public Vector3 GetButtonPos(int index) {
 
 
-		var rectarr = buttons[index].GetComponent<RectTransform>();
-		rectarr.anchorMin = Vector2.one;
-		rectarr.anchorMax = Vector2.one;
+		var rect = buttons[index].GetComponent<RectTransform>();
+		rect.anchorMin = Vector2.one;
+		rect.anchorMax = Vector2.one;
 
-		rectarr.anchoredPosition = Vector2.one*-35;
+		rect.anchoredPosition = Vector2.one*-35;
 		return buttons[index].transform.position;
 	}
 	/// <summary>
@@ -49,7 +49,6 @@ public class MainView : ViewScript {
 
 
 		Vector2 screenPos = Camera.main.WorldToScreenPoint(t);
-		screenPos.y -= 0;
 		rect.anchoredPosition = screenPos / scaleFactor;
 
 		rect.eulerAngles = gameObj.transform.eulerAngles;
